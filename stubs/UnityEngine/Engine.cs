@@ -57,13 +57,13 @@ namespace UnityEngine
 			foreach (var g in Objects) {
 				Wake (g);
 			}
-			foreach (var b in Scripts ().Where (b => !b.started)) {
+			foreach (var b in Object.FindObjectsOfType<MonoBehaviour> ().Where (b => !b.started)) {
 				if (Runs (b)) {
 					b.started = true;
 					Call (b, "Start");
 				}
 			}
-			foreach (var b in Scripts ().Where (b => b.started)) {
+			foreach (var b in Object.FindObjectsOfType<MonoBehaviour> ().Where (b => b.started)) {
 				if (Runs (b)) {
 					Call (b, "Update");
 				}
@@ -74,7 +74,7 @@ namespace UnityEngine
 					Call (i.script, i.method);
 				}
 			}
-			foreach (var b in Scripts ().Where (b => b.started)) {
+			foreach (var b in Object.FindObjectsOfType<MonoBehaviour> ().Where (b => b.started)) {
 				if (Runs (b)) {
 					Call (b, "LateUpdate");
 				}
@@ -87,11 +87,6 @@ namespace UnityEngine
 		static bool Runs (MonoBehaviour b)
 		{
 			return b.enabled && b.gameObject.activeInHierarchy;
-		}
-
-		internal static MonoBehaviour[] Scripts ()
-		{
-			return Object.FindObjectsOfType<MonoBehaviour> ();
 		}
 
 		/// <summary>Awake for the scripts of an active object and its active children.</summary>

@@ -85,7 +85,7 @@ namespace UnityEngine
 
 		public static void Quit ()
 		{
-			foreach (var b in Engine.Scripts ()) {
+			foreach (var b in Object.FindObjectsOfType<MonoBehaviour> ()) {
 				Engine.Call (b, "OnApplicationQuit");
 			}
 			Engine.quit = true;
