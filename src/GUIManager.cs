@@ -108,19 +108,19 @@ public class GUIManager : MonoBehaviour
 				// Takes as many leading characters as the score has digits, e.g. 523 gives "523";
 				// the result equals the full rounded text.
 				txt.text = score.ToString ("F0").Substring (0, 1);
-				if (score >= 10) {
+				if (score >= 9.5f) {
 						txt.text = score.ToString ("F0").Substring (0, 2);
 				}
-				if (score >= 100) {
+				if (score >= 99.5f) {
 						txt.text = score.ToString ("F0").Substring (0, 3);
 				}
-				if (score >= 1000) {
+				if (score >= 999.5f) {
 						txt.text = score.ToString ("F0").Substring (0, 4);
 				}
-				if (score >= 10000) {
+				if (score >= 9999.5f) {
 						txt.text = score.ToString ("F0").Substring (0, 5);
 				}
-				if (score >= 100000) {
+				if (score >= 99999.5f) {
 						txt.text = score.ToString ("F0").Substring (0, 6);
 				}
 
@@ -159,8 +159,8 @@ public class GUIManager : MonoBehaviour
 				Debug.Log ("Follow Camera");
 				// Cycles through three camera angles: 0, 1, 2, then back to 0.
 				camIndex = camIndex % 3;
-				ChangeRandomCam (camIndex);
 				moveCam = true;
+				ChangeRandomCam (camIndex);
 		}
 
 		public void ChangeRandomCam (int num)
@@ -302,8 +302,11 @@ public class GUIManager : MonoBehaviour
 				mainMenu1 = false;
 				pauseMenu.SetActive (false);
 				gamePanel.SetActive (true);
-				AudioManagerScript.AudioInstence.ResumeSound ();
-				AudioManagerScript.AudioInstence.backGroundMusic.mute = false;
+				// Sound and music come back only where the saved setting has them on.
+				if (PlayerPrefs.GetInt ("soundstate", 0) == 0) {
+						AudioManagerScript.AudioInstence.ResumeSound ();
+				}
+				AudioManagerScript.AudioInstence.backGroundMusic.mute = PlayerPrefs.GetInt ("musicstate", 0) != 0;
 		Time.timeScale = 1;
 		}
 
@@ -326,7 +329,7 @@ public class GUIManager : MonoBehaviour
 				} else {
 						
 						PlayerPrefs.SetInt ("BestScore", (int)score);
-						BestScoreText.text = score.ToString ("F0");
+						BestScoreText.text = ((int)score).ToString ("F0");
 				}
 		
 

@@ -77,7 +77,7 @@ public class ObstaclesGenerator : MonoBehaviour
 										} while (index1 == index2);
 
 										Instantiate (randomObstacle1, new Vector3 (singleLaneObstaclePos [index1].position.x, 0, singleLaneObstaclePos [index1].position.z + 500), randomObstacle1.transform.rotation);
-										Instantiate (randomObstacle2, new Vector3 (singleLaneObstaclePos [index2].position.x, 0, singleLaneObstaclePos [index2].position.z + 500), randomObstacle1.transform.rotation);
+										Instantiate (randomObstacle2, new Vector3 (singleLaneObstaclePos [index2].position.x, 0, singleLaneObstaclePos [index2].position.z + 500), randomObstacle2.transform.rotation);
 										
 								}
 					} else if (randCount <= 3) {
@@ -112,7 +112,7 @@ public class ObstaclesGenerator : MonoBehaviour
 										} while (index1 == index2);
 										
 										Instantiate (randomObstacle1, new Vector3 (singleLaneObstaclePos [index1].position.x, 0, singleLaneObstaclePos [index1].position.z + 500), randomObstacle1.transform.rotation);
-										Instantiate (randomObstacle2, new Vector3 (singleLaneObstaclePos [index2].position.x, 0, singleLaneObstaclePos [index2].position.z + 500), randomObstacle1.transform.rotation);
+										Instantiate (randomObstacle2, new Vector3 (singleLaneObstaclePos [index2].position.x, 0, singleLaneObstaclePos [index2].position.z + 500), randomObstacle2.transform.rotation);
 										
 								}
 						} else if (randCount <= 9) {

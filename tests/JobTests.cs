@@ -233,6 +233,8 @@ public class JobTests
 		Do ("back", "wait 0.1");
 		Assert.True (Gui.gamePanel.activeSelf && Player.enabled && !Audio.backGroundMusic.mute);
 		Assert.True (Horse.transform.position.z > z);
+		Do ("tap musicBtnTap", "tap SoundBtnTap", "tap restart", "wait 0.1", "back", "back");
+		Assert.True (Audio.backGroundMusic.mute && Audio.audioSources.All (s => s.mute));
 	}
 
 	[Fact]
@@ -299,10 +301,10 @@ public class JobTests
 	public void CameraAngleCycles ()
 	{
 		Play ();
-		Do ("tap InGameCamChange");
+		Do ("tap InGameCamChange", "wait 2.1");
 		Assert.Equal (20, Gui.camFollow.transform.localEulerAngles.y);
 		Assert.Equal (-15, Gui.camFollow.transform.localPosition.x);
-		Do ("wait 2.1", "tap InGameCamChange", "wait 2.1", "tap InGameCamChange", "wait 2.1");
+		Do ("tap InGameCamChange", "wait 2.1", "tap InGameCamChange", "wait 2.1");
 		Assert.Equal (0, Gui.camFollow.transform.localEulerAngles.y);
 		Assert.Equal (0, Gui.camFollow.transform.localPosition.x);
 	}
