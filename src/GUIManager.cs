@@ -54,7 +54,7 @@ public class GUIManager : MonoBehaviour
 
 		void Start ()
 		{
-				Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+				Screen.sleepTimeout = SleepTimeout.NeverSleep;
 				mainMenu1 = true;
 				// A restart sets this flag before reloading the scene, so the new scene goes
 				// straight into play and clears the flag so a later load shows the menu.
@@ -101,8 +101,6 @@ public class GUIManager : MonoBehaviour
 	
 
 				grassText.text = grass + " x"; 
-			
-				score = score;
 			
 				scoreText.text = score.ToString ("F0");
 				// Takes as many leading characters as the score has digits, e.g. 523 gives "523";

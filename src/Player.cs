@@ -74,7 +74,7 @@ public class Player : MonoBehaviour {
 		{
 			if(timeMove>=0.5f)
 			{
-				transform.position=new Vector3(position2.position.x,transform.position.y,transform.position.z);;
+				transform.position=new Vector3(position2.position.x,transform.position.y,transform.position.z);
 				transform.localEulerAngles=new Vector3(0,0,0);
 				moveFromPos2ToPos1=false;
 				currentPos=1;

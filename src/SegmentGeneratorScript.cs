@@ -21,7 +21,7 @@ public class SegmentGeneratorScript : MonoBehaviour {
 	public void DrawSegment(){
 		// Needs a non-empty segmentArray. The new segment starts at the current leaf's end and
 		// then becomes the leaf.
-		leafGameObject = Instantiate(segmentArray[Random.Range(0,segmentArray.Length)],leafGameObject.gameObject.GetComponent<Segment>().end.transform.position ,Quaternion.identity) as GameObject;
+		leafGameObject = Instantiate(segmentArray[Random.Range(0,segmentArray.Length)],leafGameObject.GetComponent<Segment>().end.transform.position ,Quaternion.identity) as GameObject;
 
 	}
 	public void Update () {

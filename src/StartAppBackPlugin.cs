@@ -12,9 +12,7 @@ public class StartAppBackPlugin : MonoBehaviour {
     {
         if(Input.GetKeyUp(KeyCode.Escape))
         {
-            string name = gameObject.name; 
-
-            bool show = StartApp.StartAppWrapper.onBackPressed(name);
+            bool show = StartApp.StartAppWrapper.onBackPressed(gameObject.name);
             // The app quits only when the wrapper reports that no ad was shown.
             if (!show) 
             { 
