@@ -128,7 +128,7 @@ public static class Host
 	static void Splash ()
 	{
 		var splash = Make ("Splash");
-		splash.AddComponent<Splasgh> ();
+		splash.AddComponent<Splash> ();
 		splash.AddComponent<StartAppBackPlugin> ();
 	}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Splasgh : MonoBehaviour {
+public class Splash : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
