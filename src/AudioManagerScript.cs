@@ -11,14 +11,14 @@ public class AudioManagerScript : MonoBehaviour
 	public bool soundOn = true;
 
 
-	public static AudioManagerScript AudioInstence {
+	public static AudioManagerScript AudioInstance {
 		get;
 		private set;
 	}
 
 	void Awake ()
 	{
-		AudioInstence = this;
+		AudioInstance = this;
 	}
 
 	void OnApplicationQuit(){

@@ -233,19 +233,19 @@ public class GUIManager : MonoBehaviour
 						int ss = PlayerPrefs.GetInt ("soundstate");
 						
 						if (ss == 0) {
-								for (int i = 0; i < AudioManagerScript.AudioInstence.audioSources.Length; i++) {
-										AudioManagerScript.AudioInstence.audioSources [i].mute = false;
+								for (int i = 0; i < AudioManagerScript.AudioInstance.audioSources.Length; i++) {
+										AudioManagerScript.AudioInstance.audioSources [i].mute = false;
 								}
 						} else {
-								for (int i = 0; i < AudioManagerScript.AudioInstence.audioSources.Length; i++) {
-										AudioManagerScript.AudioInstence.audioSources [i].mute = true;
+								for (int i = 0; i < AudioManagerScript.AudioInstance.audioSources.Length; i++) {
+										AudioManagerScript.AudioInstance.audioSources [i].mute = true;
 								}
 						}
 				}
 
 				ChangeRandomCam (0);
 
-		AudioManagerScript.AudioInstence.RunSound (0);
+		AudioManagerScript.AudioInstance.RunSound (0);
 
 				mainMenu1 = false;
 				a = 1;
@@ -281,8 +281,8 @@ public class GUIManager : MonoBehaviour
 				mainMenu1 = false;
 				pauseMenu.SetActive (true);
 				gamePanel.SetActive (false);
-				AudioManagerScript.AudioInstence.pauseSound ();
-				AudioManagerScript.AudioInstence.backGroundMusic.mute = true;
+				AudioManagerScript.AudioInstance.pauseSound ();
+				AudioManagerScript.AudioInstance.backGroundMusic.mute = true;
 		Time.timeScale = 0;
 		ShowAds.ShowUnityadd ();
 		}
@@ -302,9 +302,9 @@ public class GUIManager : MonoBehaviour
 				gamePanel.SetActive (true);
 				// Sound and music come back only where the saved setting has them on.
 				if (PlayerPrefs.GetInt ("soundstate", 0) == 0) {
-						AudioManagerScript.AudioInstence.ResumeSound ();
+						AudioManagerScript.AudioInstance.ResumeSound ();
 				}
-				AudioManagerScript.AudioInstence.backGroundMusic.mute = PlayerPrefs.GetInt ("musicstate", 0) != 0;
+				AudioManagerScript.AudioInstance.backGroundMusic.mute = PlayerPrefs.GetInt ("musicstate", 0) != 0;
 		Time.timeScale = 1;
 		}
 
@@ -343,16 +343,16 @@ public class GUIManager : MonoBehaviour
 		{
 				// The music button's state comes from the mute flag; the saved value uses 0 for on
 				// and 1 for off.
-				if (AudioManagerScript.AudioInstence.backGroundMusic.mute) {
+				if (AudioManagerScript.AudioInstance.backGroundMusic.mute) {
 						PlayerPrefs.SetInt ("musicstate", 0); 
 						
-						AudioManagerScript.AudioInstence.backGroundMusic.mute = false;
+						AudioManagerScript.AudioInstance.backGroundMusic.mute = false;
 						
 						musicoffbutton.SetActive (false);
 				} else {
 						PlayerPrefs.SetInt ("musicstate", 1);
 						musicoffbutton.SetActive (true);
-						AudioManagerScript.AudioInstence.backGroundMusic.mute = true;
+						AudioManagerScript.AudioInstance.backGroundMusic.mute = true;
 			}
 		}
 

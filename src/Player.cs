@@ -31,7 +31,7 @@ public class Player : MonoBehaviour {
 		transform.position=position2.position;
 		currentPos=2;
 		anim.SetInteger("horse",0);
-        AudioManagerScript.AudioInstence.horseWhinny(horseNum);
+        AudioManagerScript.AudioInstance.horseWhinny(horseNum);
 
     }
 
@@ -126,7 +126,7 @@ public class Player : MonoBehaviour {
 			timerStep=1.25f;
 			anim.SetInteger ("horse", 1);
 			Invoke ("HorseJumpState", 0.00001f);
-			AudioManagerScript.AudioInstence.jumpSound (horseNum);
+			AudioManagerScript.AudioInstance.jumpSound (horseNum);
 				
 		}
 	}
@@ -163,7 +163,7 @@ public class Player : MonoBehaviour {
 			GUIManager.GuiInstance.gameOver.SetActive(true);
 			GUIManager.GuiInstance.GrassObstaclesDestroy();
 			Time.timeScale=0f;
-            AudioManagerScript.AudioInstence.pauseSound();
+            AudioManagerScript.AudioInstance.pauseSound();
             GUIManager.GuiInstance.scorecheck();
 			CrossMarket.Instance.ShowAd();
 		}
@@ -194,7 +194,7 @@ public class Player : MonoBehaviour {
 			gameOverfalse=true;
 			horseRun.SetActive(false);
 			horsesaddleregdoll.SetActive(true);
-            AudioManagerScript.AudioInstence.horseDie(horseNum);
+            AudioManagerScript.AudioInstance.horseDie(horseNum);
 
 						gameObject.GetComponent<Player>().enabled=false;
 
@@ -220,7 +220,7 @@ public class Player : MonoBehaviour {
 		else if(coll.gameObject.tag=="Grass"){
 			Debug.Log("Grass",coll.gameObject);
 			GUIManager.GuiInstance.grass+=1;
-            AudioManagerScript.AudioInstence.Collectable(horseNum);
+            AudioManagerScript.AudioInstance.Collectable(horseNum);
             Destroy(coll.gameObject);
 		}
 		else if(coll.gameObject.tag=="grassreset"){

@@ -10,7 +10,7 @@ using Xunit;
 public class JobTests
 {
 	static GUIManager Gui => GUIManager.GuiInstance;
-	static AudioManagerScript Audio => AudioManagerScript.AudioInstence;
+	static AudioManagerScript Audio => AudioManagerScript.AudioInstance;
 	static GameObject Horse => Gui.horseObjects;
 	static Player Player => Horse.GetComponent<Player> ();
 	static GameObject[] Tagged (string tag) => GameObject.FindGameObjectsWithTag (tag);
