@@ -34,7 +34,7 @@ public class GUIManager : MonoBehaviour
 		public Text scoreText;
 		public Text BestScoreText;
 		private float timeCount;
-		private float timer1;
+		private float audioTimer;
 		public Text grassText;
 		private int camIndex;
 		private bool moveCam;
@@ -62,7 +62,7 @@ public class GUIManager : MonoBehaviour
 						PlayerPrefs.SetInt ("restart", 0);
 						// Starting at 2 puts the timer past its 1-second check, so the audio
 						// manager turns on in the first frame.
-						timer1 = 2;
+						audioTimer = 2;
 						audioManager.SetActive (true);
 						playGame ();
 				
@@ -74,9 +74,9 @@ public class GUIManager : MonoBehaviour
 
 		void Update ()
 		{
-		timer1 += Time.deltaTime;
+		audioTimer += Time.deltaTime;
 		// In a normal start the audio manager is turned on after about one second.
-		if (timer1 > 1) {
+		if (audioTimer > 1) {
 			audioManager.SetActive (true);
 		}
 				if (moveCam) {

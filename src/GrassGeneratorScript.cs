@@ -25,9 +25,9 @@ public class GrassGeneratorScript : MonoBehaviour {
 						timer = timeStep;
 						// Random.Range with ints excludes the upper bound, so this always picks
 						// grass[0].
-						GameObject randomObstacle = grass [Random.Range (0, 1)];
+						GameObject randomGrass = grass [Random.Range (0, 1)];
 						int randomValue = Random.Range (0, grassPosition.Length);
-						Instantiate (randomObstacle, new Vector3 (grassPosition [randomValue].position.x, 2, player.transform.position.z + 1000), transform.rotation);
+						Instantiate (randomGrass, new Vector3 (grassPosition [randomValue].position.x, 2, player.transform.position.z + 1000), transform.rotation);
 
 				} else {
 						timer -= Time.deltaTime;

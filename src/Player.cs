@@ -22,7 +22,7 @@ public class Player : MonoBehaviour {
 	bool moveFromPos2ToPos1;
 	float timeMove;
 	bool gameOver;
-	bool gameOverfalse;
+	bool crashed;
 	bool dontMove;
 	float timerStep=1.25f;
 	void Start()
@@ -176,9 +176,9 @@ public class Player : MonoBehaviour {
 			player[i].GetComponent<Player>().enabled=false;
 		}
 
-		GameObject[] anim=GameObject.FindGameObjectsWithTag("animator");
-		for (int i=0; i<anim.Length; i++) {
-			anim[i].GetComponent<Animator>().enabled=false;
+		GameObject[] animator=GameObject.FindGameObjectsWithTag("animator");
+		for (int i=0; i<animator.Length; i++) {
+			animator[i].GetComponent<Animator>().enabled=false;
 		}
 	}
 	        
@@ -187,11 +187,11 @@ public class Player : MonoBehaviour {
 		Debug.Log(coll.gameObject.tag);
 		int grassCollect=GUIManager.GuiInstance.grass;
 
-		// gameOverfalse lets a crash be handled once. Time.timeScale is set to 0 only later, in
+		// crashed lets a crash be handled once. Time.timeScale is set to 0 only later, in
 		// GameOveronTriggerEnter, so both delays elapse normally.
-		if((coll.gameObject.tag=="hurdle" || coll.gameObject.tag=="terrainCollider" || coll.gameObject.tag=="bridgehurdles")  && !gameOverfalse)
+		if((coll.gameObject.tag=="hurdle" || coll.gameObject.tag=="terrainCollider" || coll.gameObject.tag=="bridgehurdles")  && !crashed)
 		{
-			gameOverfalse=true;
+			crashed=true;
 			horseRun.SetActive(false);
 			horsesaddleregdoll.SetActive(true);
             AudioManagerScript.AudioInstance.horseDie(horseNum);
